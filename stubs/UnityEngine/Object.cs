@@ -81,15 +81,10 @@ namespace UnityEngine {
 
 		public string tag {
 			get { return gameObject.tag; }
-			set { gameObject.tag = value; }
 		}
 
 		public Transform transform {
 			get { return gameObject.transform; }
-		}
-
-		public Component GetComponent (Type type) {
-			return gameObject.GetComponent(type);
 		}
 	}
 
