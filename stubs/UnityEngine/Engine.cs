@@ -188,9 +188,11 @@ namespace UnityEngine {
 			values.Clear();
 			file = path;
 			if (path != null && File.Exists(path))
-				foreach (string line in File.ReadAllLines(path))
-					if (line.IndexOf('=') > 0)
-						values[line.Substring(0, line.IndexOf('='))] = line.Substring(line.IndexOf('=') + 1);
+				foreach (string line in File.ReadAllLines(path)) {
+					int split = line.IndexOf('=');
+					if (split > 0)
+						values[line.Substring(0, split)] = line.Substring(split + 1);
+				}
 		}
 
 		public static int GetInt (string key) {
