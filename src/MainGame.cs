@@ -48,8 +48,7 @@ using System.Collections;
 		PostGamePopUp.SetActive(false);
 		YourScorePopUp.SetActive(false);
 		
-		GameObject game_object_sounds = GameObject.Find("Sounds");
-		sounds = (Sounds) game_object_sounds.GetComponent(typeof(Sounds));
+		sounds = (Sounds) GameObject.Find("Sounds").GetComponent(typeof(Sounds));
 		
 		
 		
